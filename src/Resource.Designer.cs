@@ -1,0 +1,5 @@
+namespace TORDAFEN;
+
+public class Resource : _Microsoft.Android.Resource.Designer.ResourceConstant
+{
+}

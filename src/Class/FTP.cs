@@ -1,4 +1,3 @@
-using TORDAFEN.CommunityHelpers_NetCore;
 using Renci.SshNet;
 using Renci.SshNet.Sftp;
 using System.Diagnostics;

@@ -1,4 +1,3 @@
-using Android.Icu.Number;
 using Font = Microsoft.Maui.Font;
 using System;
 using System.Data;

@@ -1,4 +1,3 @@
-using TORDAFEN.CommunityHelpers_NetCore;
 using Renci.SshNet.Sftp;
 using System;
 using System.Collections.Generic;

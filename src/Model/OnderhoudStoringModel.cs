@@ -1,5 +1,4 @@
 using TORDAFEN.Class;
-using TORDAFEN.Service;
 using Renci.SshNet;
 using System;
 using System.Data;

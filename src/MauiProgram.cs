@@ -19,8 +19,6 @@ public static class MauiProgram
 			.UseMauiCommunityToolkit()
             .UseMauiCommunityToolkitCamera()
 			.UseDevExpress(useLocalization: false)
-			.UseMauiCommunityToolkit()
-            .UseMauiApp<App>()
 			.ConfigureFonts(fonts =>
 			{
 				fonts.AddFont("OpenSans-Regular.ttf", "OpenSansRegular");
@@ -37,8 +35,6 @@ public static class MauiProgram
 
         // Init Resource
         
-        TORDAFEN.Resources.Strings.AppResources.Culture = TORDAFEN.Shared.clsMain.CultureInfo;
-        TORDAFEN.Resources.Strings.AppResources.Culture = TORDAFEN.Shared.clsMain.CultureInfo;
 
 
 #if DEBUG

@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using DevExpress.Maui.DataForm;
-using Android.Media.Audiofx;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace TORDAFEN

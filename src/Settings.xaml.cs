@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.Maui.Core;
 using DevExpress.Maui.DataGrid;
 using DevExpress.Maui.Editors;
-using DevExpress.Maui.Scheduler;
 using TORDAFEN.Class;
 using TORDAFEN.Model;
 using TORDAFEN.Resources;

@@ -28,7 +28,6 @@ public partial class Werkorderlijst : ContentPage
     private DXPopup PopUpWaiting;
     private Button popuptext;
 
-    public Werkorderlijst() => InitializeComponent();
 
     private static Setter CreateSetter(BindableProperty property, object value) =>
         new Setter { Property = property, Value = value };

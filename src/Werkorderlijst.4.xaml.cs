@@ -1,4 +1,3 @@
-using DevExpress.Maui.CollectionView;
 using DevExpress.Maui.DataGrid;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -7,11 +6,6 @@ namespace TORDAFEN
 {
     public partial class Werkorderlijst : ContentPage
     {
-        public Werkorderlijst()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreateStraatHeaderTemplate()
         {
             // The factory runs for every header created, so each gets its own controls, since one

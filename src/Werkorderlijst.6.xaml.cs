@@ -1,15 +1,9 @@
 using CommunityToolkit.Maui.Camera;
 using CommunityToolkit.Maui.Core;
-using CommunityToolkit.Maui.ImageSources;
 using CommunityToolkit.Maui.Views;
-using DevExpress.Maui.CollectionView;
 using DevExpress.Maui.Core;
 using DevExpress.Maui.DataGrid;
 using DevExpress.Maui.Editors;
-using TORDAFEN.Models;
-using TORDAFEN.Popup;
-using TORDAFEN.Theming;
-using TORDAFEN.Tools;
 using Plugin.Maui.Audio;
 using System.Net.Mail;
 using System.Runtime.CompilerServices;

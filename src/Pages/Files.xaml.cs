@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.Maui.DataGrid;
 using TORDAFEN.Messages;
-using TORDAFEN.Objects;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
 using System;

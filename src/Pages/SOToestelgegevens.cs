@@ -9,6 +9,17 @@ using Microsoft.Maui.Graphics;
 
 namespace TORDAFEN.Pages {
     public partial class SOToestelgegevens : global::Microsoft.Maui.Controls.ContentPage {
+        private ComboBoxEdit mrkID;
+        private ComboBoxEdit TypeID;
+        private TextEdit Serienummer;
+        private TextEdit Bouwjaar;
+        private DateEdit DatumGeplaatst1eIngebruikstelling;
+        private TextEdit pincodeqrsticker;
+        private TextEdit toestelnummerqrsticker;
+        private MultilineEdit ToestelNotitie;
+        private Grid ButtonGrid;
+        private DXButton btnOK;
+        private DXButton btnCancel;
         
         /// <summary>
         /// Builds the whole page in code and wires its handlers; the MemberNotNull list promises

@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.Maui.Core;
 using TORDAFEN.Class;
 using TORDAFEN.Messages;
-using TORDAFEN.Models;
 
 namespace TORDAFEN.Pages;
 

@@ -6,11 +6,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 public partial class SOGasverbrandingstoestel : ContentPage
 {
-    public SOGasverbrandingstoestel()
-    {
-        this.InitializeComponent();
-    }
-
     internal static DataTemplate CreateAntwoordTemplate()
     {
         // The factory runs once per displayed item, so each row gets its own grid and labels.

@@ -1,9 +1,5 @@
 using DevExpress.Maui.Core;
 using DevExpress.Maui.Editors;
-using TORDAFEN.Resources.Lan;
-using TORDAFEN11b_bestelling.Functions;
-using TORDAFEN11b_bestelling.Models;
-using TORDAFEN11b_bestelling.ViewModels;
 using Microsoft.Maui.Controls.Internals;
 using System.Dynamic;
 using static System.Net.Mime.MediaTypeNames;

@@ -1,4 +1,3 @@
-using TORDAFEN.Klassen;
 using System.Globalization;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -33,12 +32,6 @@ public partial class SOAfstellingGasverbrandingstoestel : ContentPage
     private DevExpress.Maui.Core.DXButton btnOK;
     private DevExpress.Maui.Core.DXButton btnCancel;
 
-	public SOAfstellingGasverbrandingstoestel()
-	{
-		// Builds the whole page in code, so every control field below stays null until this call
-		// has run.
-		InitializeComponent();
-	}
 
     private static Setter DynamicSetter(BindableProperty property, string key)
     {
@@ -470,69 +463,5 @@ public partial class SOAfstellingGasverbrandingstoestel : ContentPage
 
         scrollView.Content = pageStack;
         Content = scrollView;
-    }
-
-    private void btnOK_Clicked(object? sender, EventArgs e)
-    {
-        foreach (Element child in ButtonGrid.Children)
-        {
-            if (child is NumericEdit actionEdit)
-            {
-                // Parsing uses the device culture with NumberStyles.Any, so in a Dutch culture
-                // "3,5" reads as 3.5, and group separators or a currency sign are also accepted.
-                if (decimal.TryParse(actionEdit.Text, NumberStyles.Any, CultureInfo.CurrentCulture, out var numericResult))
-                {
-                    // The raw text is stored rather than the parsed number, so the saved value
-                    // keeps the user's culture formatting.
-                    string name = actionEdit.Text;
-                    // Results are appended only while the upload id is non-negative. Once it is
-                    // set to 5 below, later entries in the same pass are recorded too.
-                    if (Globals.Upload_SO_ID >= 0)
-                    {
-                        Globals.MyEndresults.Add(new CBSwaardes { What = actionEdit.StyleId, Value = name });
-                    }
-                    Globals.Upload_SO_Title = "SOAfstellingGasverbrandingstoestel";
-                    Globals.Upload_SO_ID = 5;
-                }
-                else
-                {
-                    InfoToon($"{actionEdit.LabelText}, waarde '{actionEdit.Text}' is niet correct!");
-                    // The first invalid entry stops the loop, but results already appended stay in
-                    // the shared list.
-                    break;
-                }
-            }
-            if (child is DevExpress.Maui.Editors.ComboBoxEdit actioncombo)
-            {
-                if (actioncombo.SelectedItem == null || actioncombo.SelectedItem == "")
-                {
-                    InfoToon($"{actioncombo.LabelText}, waarde '{actioncombo.SelectedItem}' is niet correct!");
-                    break;
-                }
-                // The stored answer is the DisplayMember text, not the ValueMember value.
-                string selecteditem = actioncombo.SelectedItem.GetType().GetProperty(actioncombo.DisplayMember).GetValue(actioncombo.SelectedItem).ToString()!;
-                string name = actioncombo.LabelText;
-                if (Globals.Upload_SO_ID >= 0)
-                {
-                    Globals.MyEndresults.Add(new CBSwaardes { What = actioncombo.StyleId, Value = selecteditem });
-                }
-                Globals.Upload_SO_Title = "SOAfstellingGasverbrandingstoestel";
-                Globals.Upload_SO_ID = 5;
-            }
-        }
-        // Navigation depends only on the shared id, which may already be 5 from an earlier pass,
-        // so an error shown above does not by itself keep the page open.
-        if (Globals.Upload_SO_ID == 5)
-        {
-            // Replacing MainPage discards this page and its navigation stack, so there is no way
-            // back to the form.
-            App.Current.MainPage = new NavigationPage(new Main());
-        }
-    }        
-
-    private void btnCancel_Clicked(object? sender, EventArgs e)
-    {
-        // Leaves without touching the shared upload state.
-        App.Current.MainPage = new NavigationPage(new Main());
     }
 }

@@ -4,15 +4,12 @@ using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.Maui.Controls;
 using TORDAFEN.Class;
 using TORDAFEN.Messages;
-using TORDAFEN.Models;
 using TORDAFEN.ViewModels;
 using Microsoft.Maui.Storage;
 using System.Threading.Tasks;
 using static Microsoft.Maui.ApplicationModel.Permissions;
 using static System.Net.Mime.MediaTypeNames;
 #if ANDROID
-using Android.Net;
-using Android;
 #endif
 
 namespace TORDAFEN.Pages

@@ -544,7 +544,7 @@ public static void SetFormCompleteFlag(TORDAFENGlobal.Enum_FormFlagPosition Posi
             {
                 FileName = Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, "server.dat");
                 DeleteFile(FileName);
-                if ((DownLoadFileFromURL("https://config.example/appdata/settings.dat", FileName)) || File.Exists(FileName))
+                if ((DownLoadFileFromURL(Microsoft.Maui.Storage.Preferences.Default.Get("ServerConfigURL", "https://config.example/appdata/settings.dat"), FileName)) || File.Exists(FileName))
                 {
                     // Bestand met servergegevens opgehaald
                     // Bestand inlezen en uit elkaar trekken
@@ -683,7 +683,7 @@ public static void SetFormCompleteFlag(TORDAFENGlobal.Enum_FormFlagPosition Posi
                 fileName = Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, "tmp.txt");
 
                 DeleteFile(fileName);
-                var result = DownLoadFileFromURL("https://config.example/appdata/settings.dat", fileName);
+                var result = DownLoadFileFromURL(Microsoft.Maui.Storage.Preferences.Default.Get("ServerConfigURL", "https://config.example/appdata/settings.dat"), fileName);
 
                 if (File.Exists(fileName) || result)
                 {

@@ -773,4 +773,12 @@ namespace TORDAFEN.Class
             }        
         }
     }
+
+    /// <summary>
+    /// LogLevel values for WriteLogMessage2File: the lower the level, the sooner it is logged.
+    /// </summary>
+    internal static class LogTypes
+    {
+        public const int LogError = 1;
+    }
 }

@@ -290,12 +290,6 @@ namespace TORDAFEN.Pages
             await DisplayAlert("Informatie", "Deze optie is nog niet operationeel." + Environment.NewLine + "Probeert U het later nog eens...", "OK");
         }
 
-        private async void btnBlancoInbedrijfstellen_Clicked(object sender, EventArgs e)
-        { 
-           PopUpLoading.IsOpen = true;
-            await Navigation.PushModalAsync(new RapportInbedrijfstellen());
-        }
-
         private async void btnBlanco_Oplevering_Clicked(object sender, EventArgs e)
         {
             await DisplayAlert("Informatie", "Deze optie is nog niet operationeel." + Environment.NewLine + "Probeert U het later nog eens...", "OK");

@@ -224,7 +224,7 @@ public partial class SOToestelgegevens : ContentPage
 
     private async void pincodeqrsticker_EndIconClicked(object sender, EventArgs e)
     {
-        await Navigation.PushModalAsync(new QRCodeScan());
+        await Navigation.PushModalAsync(new QRCodeScan((DevExpress.Maui.Editors.TextEdit)sender));
     }
 
     private void mrkID_SelectionChanged(object sender, EventArgs e)

@@ -1,8 +1,11 @@
+using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.Maui.Core;
 using DevExpress.Maui.Editors;
 using Microsoft.Maui.Controls.Internals;
 using System.Dynamic;
 using static System.Net.Mime.MediaTypeNames;
+using TORDAFEN.Class;
+using TORDAFEN.Messages;
 
 namespace TORDAFEN.Pages;
 
@@ -18,11 +21,117 @@ public partial class SOGasverbrandingstoestel : ContentPage
 	public int ObjectID { get; set; }
 	public string SO_id { get; set; }
 
+	private NumericEdit DrukvalBinneninstMbar3Min;
+	private ComboBoxEdit GasdichtheidBinneninstVoldoet;
+	private ComboBoxEdit GasleidingGecontroleerd;
+	private MultilineEdit OpmerkingControleGasBinnenInst;
+	private Grid ButtonGrid;
+	private DXButton btnOK;
+	private DXButton btnCancel;
+
 	#endregion
 
 	public SOGasverbrandingstoestel() : base()
 	{
 		InitializeComponent();
+
+		TORDAFENFunctionsHelpers.VulJaneeNVTLijst();
+
+		GasdichtheidBinneninstVoldoet.ItemsSource = TORDAFENGlobal.JaNeeNVTlijst;
+		GasleidingGecontroleerd.ItemsSource = TORDAFENGlobal.JaNeeNVTlijst;
+
+		// Choices are stored as list positions: Ja 0, Nee 1, n.v.t. 2; -1 shows as unanswered.
+		var rec = TORDAFENGlobal.SO_record;
+		DrukvalBinneninstMbar3Min.Value = rec.DrukvalBinneninstMbar3Min;
+		GasdichtheidBinneninstVoldoet.SelectedIndex = rec.GasdichtheidBinneninstVoldoet;
+		GasleidingGecontroleerd.SelectedIndex = rec.GasleidingGecontroleerd;
+		OpmerkingControleGasBinnenInst.Text = rec.OpmerkingControleGasBinnenInst;
+	}
+
+	protected override bool OnBackButtonPressed()
+	{
+		// The override must return at once, so the question runs in a dispatched callback.
+		Dispatcher.Dispatch(async () =>
+		{
+			bool leave = await DisplayAlert("Scherm sluiten?", "Eventuele wijzigingen worden niet opgeslagen als je terug bladert." +
+			System.Environment.NewLine + System.Environment.NewLine + "Gebruik de OK-knop onder aan het scherm om de gegevens op te slaan en het scherm te sluiten." +
+			System.Environment.NewLine + System.Environment.NewLine + "Wilt U dit scherm toch sluiten", "Ja", "Nee");
+			if (leave)
+			{
+				TORDAFENGlobal.SO_4PageLoaded = false;
+				await Navigation.PopModalAsync();
+			}
+		});
+
+		return true;
+	}
+
+	async void btnOK_Clicked(object sender, EventArgs e)
+	{
+		// Validate returns true on error: the page stays open with the marked fields.
+		if (Validate()) return;
+
+		// The flag is set before it is copied onto the record, and the record is saved before the
+		// closed message goes out.
+		TORDAFENFunctionsHelpers.SetFormCompleteFlag(TORDAFENGlobal.Enum_FormFlagPosition.Gasverbrandingstoestel, 'J');
+		TORDAFENGlobal.SO_record.FormCompleteFlag = TORDAFENGlobal.FormCompleteFlag;
+		TORDAFENGlobal.SO_record.Save("TORDAFEN.Pages.SO_4_Gasverbrandingstoestel.xaml.cs");
+		WeakReferenceMessenger.Default.Send(new WODetailPageClosedMessage("SO_4_Gasverbrandingstoestel"));
+		TORDAFENGlobal.SO_4PageLoaded = false;
+
+		await Navigation.PopModalAsync();
+	}
+
+	async void btnCancel_Clicked(object sender, EventArgs e)
+	{
+		bool leave = await DisplayAlert("Scherm sluiten?", "Eventuele wijzigingen worden niet opgeslagen." +
+		System.Environment.NewLine + System.Environment.NewLine + "Wilt U dit scherm toch sluiten", "Ja", "Nee");
+		if (leave)
+		{
+			TORDAFENGlobal.SO_4PageLoaded = false;
+			await Navigation.PopModalAsync();
+		}
+	}
+
+	/// <summary>
+	/// Returns true when a required field is empty; only when all pass are the values copied into
+	/// the shared record.
+	/// </summary>
+	bool Validate()
+	{
+		bool error = false;
+
+		DrukvalBinneninstMbar3Min.HasError = false;
+		GasdichtheidBinneninstVoldoet.HasError = false;
+		GasleidingGecontroleerd.HasError = false;
+
+		if (DrukvalBinneninstMbar3Min.Value == null)
+		{
+			DrukvalBinneninstMbar3Min.HasError = true;
+			error = true;
+		}
+
+		if (GasdichtheidBinneninstVoldoet.SelectedIndex < 0)
+		{
+			GasdichtheidBinneninstVoldoet.HasError = true;
+			error = true;
+		}
+
+		if (GasleidingGecontroleerd.SelectedIndex < 0)
+		{
+			GasleidingGecontroleerd.HasError = true;
+			error = true;
+		}
+
+		if (error) return error;
+
+		var rec = TORDAFENGlobal.SO_record;
+		rec.DrukvalBinneninstMbar3Min = DrukvalBinneninstMbar3Min.Value;
+		rec.GasdichtheidBinneninstVoldoet = GasdichtheidBinneninstVoldoet.SelectedIndex;
+		rec.GasleidingGecontroleerd = GasleidingGecontroleerd.SelectedIndex;
+		rec.OpmerkingControleGasBinnenInst = OpmerkingControleGasBinnenInst.Text?.Trim();
+
+		return false;
 	}
 
 	/// <summary>

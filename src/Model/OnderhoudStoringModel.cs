@@ -575,7 +575,7 @@ namespace TORDAFEN.Model
         /// <summary>
         /// One character per form section. Load copies it to TORDAFENGlobal.FormCompleteFlag.
         /// </summary>
-        private string _FormCompleteFlag = "NNNNNNNN";
+        private string _FormCompleteFlag = "NNNNNNNNN";
         public string FormCompleteFlag
         {
             get { return _FormCompleteFlag; }
@@ -679,8 +679,7 @@ namespace TORDAFEN.Model
 
                         TORDAFENFunctionsHelpers.WriteLogMessage2File("TORDAFEN.Model.OnderhoudStoringModel.Load() - Inlezen Opstellingsruimte...", 0, false, false, 1083);
                         // The yes/no/n.a. columns are stored as text. Keuze2Int maps "Ja" to 0,
-                        // "Nee" to 1, and both "n.v.t." and any other text to 2. A check saved as
-                        // "?" (unanswered, -1) therefore reloads as 2, not -1.
+                        // "Nee" to 1, "?" (unanswered) to -1, and "n.v.t." and any other text to 2.
                         if (!isDBNull(r["GemetenCOPPMBijVollastVeilig"]))
                         {
                             _GemetenCOPPMBijVollastVeilig = Keuze2Int((string)r["GemetenCOPPMBijVollastVeilig"]);
@@ -1046,10 +1045,9 @@ namespace TORDAFEN.Model
                 r["ToestelnummerQRSticker"] = _ToestelnummerQRSticker;
                 r["ToestelNotitie"] = _ToestelNotitie;
 
-                // Measurement fields are written as decimal or null. A null here is stored by
-                // DataRow as DBNull.
-                r["GemetenCOPPMBijVollast"] = _GemetenCOPPMBijVollast;
-                // -1 (unanswered) is stored as "?", which Keuze2Int later turns into 2.
+                // Measurement fields are written as decimal, or DBNull when empty.
+                r["GemetenCOPPMBijVollast"] = _GemetenCOPPMBijVollast ?? (object)DBNull.Value;
+                // -1 (unanswered) is stored as "?", which Keuze2Int later turns back into -1.
                 r["GemetenCOPPMBijVollastVeilig"] = VertaalKeuze(_GemetenCOPPMBijVollastVeilig);
                 r["LuchtToeAfvoerOpeningenAanwezig"] = VertaalKeuze(_LuchtToeAfvoerOpeningenAanwezig);
                 r["OpstellingsruimteConformVoorschrift"] = VertaalKeuze(_OpstellingsruimteConformVoorschrift);
@@ -1059,24 +1057,24 @@ namespace TORDAFEN.Model
                 r["OpstellingsRuimteNotitie"] = _OpstellingsRuimteNotitie;
 
                 r["GasdichtheidBinneninstVoldoet"] = VertaalKeuze(GasdichtheidBinneninstVoldoet);
-                r["DrukvalBinneninstMbar3Min"] = _DrukvalBinneninstMbar3Min;
+                r["DrukvalBinneninstMbar3Min"] = _DrukvalBinneninstMbar3Min ?? (object)DBNull.Value;
                 r["GasleidingGecontroleerd"] = VertaalKeuze(_GasleidingGecontroleerd);
                 r["OpmerkingControleGasBinnenInst"] = _OpmerkingControleGasBinnenInst;
 
-                r["BranderdrukmBarLaaglast"] = _BranderdrukmBarLaaglast;
-                r["BranderdrukmBarVollast"] = _BranderdrukmBarVollast;
-                r["O2PercentageVollast"] = _O2PercentageVollast;
-                r["CO2PercentageVollast"] = _CO2PercentageVollast;
-                r["COPPMVollast"] = _COPPMVollast;
-                r["O2PercentageLaaglast"] = _O2PercentageLaaglast;
-                r["CO2PercentageLaaglast"] = _CO2PercentageLaaglast;
-                r["COPPMLaaglast"] = _COPPMLaaglast;
+                r["BranderdrukmBarLaaglast"] = _BranderdrukmBarLaaglast ?? (object)DBNull.Value;
+                r["BranderdrukmBarVollast"] = _BranderdrukmBarVollast ?? (object)DBNull.Value;
+                r["O2PercentageVollast"] = _O2PercentageVollast ?? (object)DBNull.Value;
+                r["CO2PercentageVollast"] = _CO2PercentageVollast ?? (object)DBNull.Value;
+                r["COPPMVollast"] = _COPPMVollast ?? (object)DBNull.Value;
+                r["O2PercentageLaaglast"] = _O2PercentageLaaglast ?? (object)DBNull.Value;
+                r["CO2PercentageLaaglast"] = _CO2PercentageLaaglast ?? (object)DBNull.Value;
+                r["COPPMLaaglast"] = _COPPMLaaglast ?? (object)DBNull.Value;
 
                 r["AfregelwaardenVoldoenVoorschriftFabrikant"] = VertaalKeuze(_AfregelwaardenVoldoenVoorschriftFabrikant);
                 r["COwaardenInRookgasVoldoenWettelijkeEisen"] = VertaalKeuze(_COwaardenInRookgasVoldoenWettelijkeEisen);
                 r["WzhVlgnsFabrEnGoegekeurdeOnderdelenGebruikt"] = VertaalKeuze(WzhVlgnsFabrEnGoegekeurdeOnderdelenGebruikt);
                 r["OnderdrukInRookgasafvoerIsVoldoende"] = VertaalKeuze(OnderdrukInRookgasafvoerIsVoldoende);
-                r["GemetenCOWaardePPMEindcontrole"] = _GemetenCOWaardePPMEindcontrole;
+                r["GemetenCOWaardePPMEindcontrole"] = _GemetenCOWaardePPMEindcontrole ?? (object)DBNull.Value;
                 r["GemetenCOWaardeEindcontroleLager5PPM"] = VertaalKeuze(_GemetenCOWaardeEindcontroleLager5PPM);
                 r["COMelderCorrectGeplaatst"] = VertaalKeuze(_COMelderCorrectGeplaatst);
                 r["COMelderGeadviseerd"] = VertaalKeuze(_COMelderGeadviseerd);
@@ -1174,8 +1172,8 @@ namespace TORDAFEN.Model
         }
 
         /// <summary>
-        /// Reverse of VertaalKeuze. It is not a full inverse, because "?" and unknown text both
-        /// give 2. The initial 0 is always overwritten.
+        /// Reverse of VertaalKeuze: "?" (unanswered) gives -1 and unknown text gives 2. The initial
+        /// 0 is always overwritten.
         /// </summary>
         private int Keuze2Int(string Keuze)
         {
@@ -1191,6 +1189,9 @@ namespace TORDAFEN.Model
                     break;
                 case "n.v.t.":
                     result = 2;
+                    break;
+                case "?":
+                    result = -1;
                     break;
                 default:
                     result = 2;
@@ -1401,8 +1402,8 @@ namespace TORDAFEN.Model
 
             _RapportagePer = 0;
 
-            // Same eight-character preset that Load keeps when the column is DBNull.
-            _FormCompleteFlag = "NNNNNNNN";
+            // Same preset that Load keeps when the column is DBNull, one character per section.
+            _FormCompleteFlag = "NNNNNNNNN";
         }
     }
 }

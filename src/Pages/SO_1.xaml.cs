@@ -245,10 +245,7 @@ public partial class SO_1 : ContentPage
         }
 
         PopUpWaiting.IsOpen = false;
-        // The page is popped here and then ClosePage(false) runs without confirmation and pops a
-        // second modal, so the closed message is still sent after a successful save.
-        await Navigation.PopModalAsync();
-
+        // ClosePage(false) sends the closed message and pops the page, without confirmation.
         ClosePage(false);
         return;
     }

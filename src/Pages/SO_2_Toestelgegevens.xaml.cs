@@ -83,6 +83,7 @@ public partial class SOToestelgegevens : ContentPage
 
         // Marks this form section as complete; this happens only after validation passes.
         TORDAFENFunctionsHelpers.SetFormCompleteFlag(TORDAFENGlobal.Enum_FormFlagPosition.Toestelgegevens, Char.Parse("J"));
+        TORDAFENGlobal.SO_record.FormCompleteFlag = TORDAFENGlobal.FormCompleteFlag;
 
         TORDAFENGlobal.SO_record.Save("TORDAFEN.Pages.SO_2_Toestelgegevens.cs");
 

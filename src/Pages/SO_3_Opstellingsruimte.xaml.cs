@@ -46,6 +46,7 @@ public partial class SOOpstellingsruimte : ContentPage
         // The completion flag is set before saving so the saved record already carries this form
         // as complete.
         TORDAFENFunctionsHelpers.SetFormCompleteFlag(TORDAFENGlobal.Enum_FormFlagPosition.Opstellingsruimte, 'J');
+        TORDAFENGlobal.SO_record.FormCompleteFlag = TORDAFENGlobal.FormCompleteFlag;
 
         TORDAFENGlobal.SO_record.Save("TORDAFEN.Pages.SO_3_Opstellingsruimte.xaml.cs");
 

@@ -80,6 +80,7 @@ public partial class SOAfstellingGasverbrandingstoestel : ContentPage
         // Order matters: the form is marked complete before the record is saved, and the closed
         // message is sent only after the save.
         TORDAFENFunctionsHelpers.SetFormCompleteFlag(TORDAFENGlobal.Enum_FormFlagPosition.Afstelling, 'J');
+        TORDAFENGlobal.SO_record.FormCompleteFlag = TORDAFENGlobal.FormCompleteFlag;
         TORDAFENGlobal.SO_record.Save("TORDAFEN.Pages.SO_5_AfstellingGasverbrandingstoestel.xaml.cs");
         WeakReferenceMessenger.Default.Send(new WODetailPageClosedMessage("SO_5_AfstellingGasverbrandingstoestel"));
         TORDAFENGlobal.SO_5PageLoaded = false;

@@ -78,6 +78,7 @@ public partial class SOEindcontroleNaWerkzaamheden : ContentPage
             TORDAFENGlobal.Enum_FormFlagPosition.Eindcontrole,
             char.Parse("J")
         );
+        TORDAFENGlobal.SO_record.FormCompleteFlag = TORDAFENGlobal.FormCompleteFlag;
 
         // Saving comes after the flag is set, so the stored record includes the completion mark.
         TORDAFENGlobal.SO_record.Save("TORDAFEN.Pages.SO_6_EindcontroleNaWerkzaamheden.xaml.cs");

@@ -134,6 +134,9 @@ public partial class SOMaterialenEnWerkzaamheden : ContentPage
     {
         int intaantal = 1;
 
+        // A new line, not the one tapped before.
+        intID = -1;
+
         edtAantal.Value = intaantal;
 
         WO_WZH_Mat_PopUp.IsOpen = true;
@@ -262,6 +265,16 @@ public partial class SOMaterialenEnWerkzaamheden : ContentPage
 
     private void SwipeItem_Tap_1(object sender, SwipeItemTapEventArgs e)
     {
+        // The Delete swipe removes its own row, as the delete button does for the tapped row.
+        intID = (int)WO_WZH_MAT_DataGridView.GetCellValue(e.RowHandle, "ID");
+        btnDelete_MAT_Clicked(sender, e);
+    }
+
+    private void omschrijving_SW_Tapped(object sender, TappedEventArgs e)
+    {
+        // A tap on the Omschrijving header switches that column's sort order.
+        var column = WO_WZH_MAT_DataGridView.Columns["Omschrijving"];
+        column.SortOrder = column.SortOrder == DataSortOrder.Ascending ? DataSortOrder.Descending : DataSortOrder.Ascending;
     }
 
     private async void btnOK_Clicked(object sender, EventArgs e)

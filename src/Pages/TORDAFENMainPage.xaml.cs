@@ -151,6 +151,7 @@ namespace TORDAFEN.Pages
                 case "settings":
                     // Er zijn waarschijnlijk wijzigingen in de settings gemaakt...
                     if (TORDAFENGlobal.FTPConnectionTested == true) StateMachine(true); // Blijkbaar is de applicatie daarvoor offline gestart en is de FTP-connectie nog niet getest!
+                    TORDAFENGlobal.SettingsPageLoaded = false;
                     btnSettings.IsEnabled = true;
                     lblMonteur.Text = TORDAFENGlobal.MonteurNaam;
                     break;

@@ -13,7 +13,7 @@ public partial class Abonnement : ContentPage
 
 		Abonnement_DataGridView.ItemsSource = TORDAFENGlobal.tblAbonnement;
 
-		PageHeader.Text = "Abonnementen (" + TORDAFENGlobal.tblArtikelen.Rows.Count.ToString() + ")";
+		PageHeader.Text = "Abonnementen (" + TORDAFENGlobal.tblAbonnement.Rows.Count.ToString() + ")";
 
 		// Sent from the constructor, so it fires when the page is built, not each time it appears.
 		WeakReferenceMessenger.Default.Send(new PageLoadedMessage("Abonnement"));

@@ -203,7 +203,7 @@ namespace TORDAFEN.Pages
         {
             if (TORDAFENGlobal.tblWerkorders != null)
             {
-                Microsoft.Maui.Controls.Application.Current.MainPage.Dispatcher.Dispatch(() =>
+                Dispatcher.Dispatch(() =>
                 {
                     btnWerkorderLijst.Content = $"Geplande werkorders voor {TORDAFENGlobal.ProductieDatum.ToString("dd-MM-yyyy")} ({TORDAFENGlobal.tblWerkorders.Rows.Count.ToString()})...";
                 });

@@ -10,10 +10,8 @@ public partial class Werkorderlijst : ContentPage
 	public Werkorderlijst()
 	{
         InitializeComponent();
-        PopUpWaiting.IsOpen = true;
 
-        // The waiting popup opened in the constructor stays open until a SO_1_PageLoadedMessage
-        // arrives; this handler is the only place that closes it.
+        // The waiting popup opened before SO_1 is pushed stays open until SO_1 reports it has loaded.
         WeakReferenceMessenger.Default.Register<SO_1_PageLoadedMessage>(this, (r, m) =>
         {
             ProcessPageLoadedMessage(m.Value);

@@ -894,7 +894,7 @@ namespace TORDAFEN.Model
                             _RapportagePer = RapportagePer2Int((string)r["RapportagePer"]);
                         }
 
-                        // The eight-character preset "NNNNNNNN" stays in place when the column is
+                        // The nine-character preset "NNNNNNNNN" stays in place when the column is
                         // DBNull.
                         if (!isDBNull(r["FormCompleteFlag"]))
                         {

@@ -215,7 +215,7 @@ public partial class SOAfstellingGasverbrandingstoestel : ContentPage
         measurementGrid.Children.Add(CreateFieldLabel("CO waarde bij vollast", 3, 0));
         measurementGrid.Children.Add(CreateFieldLabel("O2 waarde bij laaglast", 1, 2));
         measurementGrid.Children.Add(CreateFieldLabel("CO2 waarde bij laaglast", 2, 2));
-        measurementGrid.Children.Add(CreateFieldLabel("CO2 waarde bij laaglast", 3, 2));
+        measurementGrid.Children.Add(CreateFieldLabel("CO waarde bij laaglast", 3, 2));
         measurementGrid.Children.Add(CreateHeaderButton("VERBRANDINGSGASSEN", 0, 4));
         measurementGrid.Children.Add(CreateHeaderButton("BRANDERDRUK", 4, 3));
 

@@ -130,27 +130,27 @@ public partial class SOAfstellingGasverbrandingstoestel : ContentPage
         WzhVlgnsFabrEnGoegekeurdeOnderdelenGebruikt.HasError = false;
         OnderdrukInRookgasafvoerIsVoldoende.HasError = false;
 
-        // Range is inclusive: -100 and 100 pass, -100.1 and 100.1 are flagged. The same bounds
-        // apply to O2 and CO2 at both full and low load.
-        if (O2PercentageVollast.Value < minVollast || O2PercentageVollast.Value > maxVollast)
+        // Range is inclusive: -100 and 100 pass, -100.1 and 100.1 are flagged, an empty value too
+        // (every measurement is required). The same bounds apply to O2 and CO2 at both loads.
+        if (!(O2PercentageVollast.Value >= minVollast && O2PercentageVollast.Value <= maxVollast))
         {
             O2PercentageVollast.HasError = true;
             error = true;
         }
 
-        if (CO2PercentageVollast.Value < minVollast || CO2PercentageVollast.Value > maxVollast)
+        if (!(CO2PercentageVollast.Value >= minVollast && CO2PercentageVollast.Value <= maxVollast))
         {
             CO2PercentageVollast.HasError = true;
             error = true;
         }
 
-        if (O2PercentageLaaglast.Value < minVollast || O2PercentageLaaglast.Value > maxVollast)
+        if (!(O2PercentageLaaglast.Value >= minVollast && O2PercentageLaaglast.Value <= maxVollast))
         {
             O2PercentageLaaglast.HasError = true;
             error = true;
         }
 
-        if (CO2PercentageLaaglast.Value < minVollast || CO2PercentageLaaglast.Value > maxVollast)
+        if (!(CO2PercentageLaaglast.Value >= minVollast && CO2PercentageLaaglast.Value <= maxVollast))
         {
             CO2PercentageLaaglast.HasError = true;
             error = true;
@@ -158,19 +158,25 @@ public partial class SOAfstellingGasverbrandingstoestel : ContentPage
 
         // Only a lower bound of -1000 is checked here, so any value from -1000 upward passes, with
         // no upper limit.
-        if (COPPMLaaglast.Value < minLaaglast)
+        if (!(COPPMVollast.Value >= minLaaglast))
+        {
+            COPPMVollast.HasError = true;
+            error = true;
+        }
+
+        if (!(COPPMLaaglast.Value >= minLaaglast))
         {
             COPPMLaaglast.HasError = true;
             error = true;
         }
 
-        if (BranderdrukmBarVollast.Value < minLaaglast)
+        if (!(BranderdrukmBarVollast.Value >= minLaaglast))
         {
             BranderdrukmBarVollast.HasError = true;
             error = true;
         }
 
-        if (BranderdrukmBarLaaglast.Value < minLaaglast)
+        if (!(BranderdrukmBarLaaglast.Value >= minLaaglast))
         {
             BranderdrukmBarLaaglast.HasError = true;
             error = true;

@@ -162,8 +162,7 @@ public partial class SOMaterialenEnWerkzaamheden : ContentPage
 
         bool hasAlert = false;
 
-        // Only null counts as missing; an empty string passes this check.
-        if (edtOmschrijving.Text == null)
+        if (string.IsNullOrWhiteSpace(edtOmschrijving.Text))
         {
             edtOmschrijving.HasError = true;
             hasAlert = true;

@@ -263,7 +263,7 @@ public partial class Settings : ContentPage
             string Message = $"De verbinding met de server is geslaagd.";
             if (TestConnection.RemoteFolderExists == false)
             {
-                Message = Message + Environment.NewLine + Environment.NewLine + $"Let op: De remote folder {TORDAFENGlobal.DownloadFolder} is niet op de server aanwezig!";
+                Message = Message + Environment.NewLine + Environment.NewLine + $"Let op: De remote folder {edtUploadFolder.Text} is niet op de server aanwezig!";
             }
 
             await DisplayAlert("Melding", Message, "OK");

@@ -1037,8 +1037,8 @@ private static bool Define_tblMerken( string TableName)
 /// <param name="TableName"></param>
 public static bool Load_Merken(string TableName, bool reload = false)
 /* In deze routine wordt gekeken of er een XML-file aanwezig is op de SFTP-server welke het aktuele bestand met merken bevat
- * De XML-file wordt gedownload naar het tablet en in een datatable geplaatst. De DataColumns worden
- * hierin volledig bepaald, dus een XSD-file is niet nodig.
+ * De XML-file wordt gedownload naar het tablet en in tblMerken geplaatst, waarvan de DataColumns
+ * door Define_tblMerken (merken.xsd) zijn bepaald.
  * Indien op de SFTP-server niets wordt gevonden, zal de routine een standaardset merken laden.
  */
 
@@ -1048,7 +1048,7 @@ public static bool Load_Merken(string TableName, bool reload = false)
         Define_tblMerken(TableName);
     }
 
-    DataTable dt = new DataTable(TableName);
+    DataTable dt = TORDAFENGlobal.tblMerken;
 
     //
     // Data downloaden

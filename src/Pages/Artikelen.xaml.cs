@@ -103,6 +103,7 @@ public partial class Artikelen : ContentPage
             await Task.Delay(500);
 
             var success = TORDAFENFunctionsHelpers.Save_Artikelen();
+            TORDAFENGlobal.UploadArtikelen = !success;
         }
 
         // The screen closes whether or not uploading is enabled, so with UploadArtikelen off the
@@ -176,6 +177,7 @@ public partial class Artikelen : ContentPage
                 }
             }
 
+            TORDAFENGlobal.UploadArtikelen = true;
             PopUpArtikel.IsOpen = false;
         }
     }
@@ -193,9 +195,7 @@ public partial class Artikelen : ContentPage
             // tap.
             intID = (int)Artikelen_DataGridView.GetCellValue(e.RowHandle, "ArtikelID");
 
-            // The edit and delete buttons are enabled by a global record id, not by the id just
-            // tapped.
-            if (TORDAFENGlobal.recordID >= 0)
+            if (intID >= 0)
             {
                 btnDelete.IsEnabled = true;
                 btnEdit.IsEnabled = true;

@@ -3,11 +3,14 @@ using TORDAFEN.Messages;
 using CommunityToolkit.Mvvm.Messaging;
 using DevExpress.Maui.DataGrid;
 using DevExpress.Maui.Editors;
+using System.Data;
 
 namespace TORDAFEN.Pages;
 
 public partial class Merken : ContentPage
 {
+    int intID = -1;
+
     /// <summary>
     /// Code-behind for the modal brand list page; it is closed by OK or by a new production date
     /// message.
@@ -34,6 +37,11 @@ public partial class Merken : ContentPage
         // Signals other listeners each time the page appears, not just the first time.
         WeakReferenceMessenger.Default.Send(new PageLoadedMessage("KLAAR!!!"));
     }
+    protected override void OnDisappearing()
+    {
+        WeakReferenceMessenger.Default.Send(new PageClosedMessage("Merken"));
+        base.OnDisappearing();
+    }
     private async void ProcessNewProductionDateMessage(DateTime Message)
     {
         TORDAFENFunctionsHelpers.WriteLogMessage2File("TORDAFEN.Pages.Files.ProcessNewProductionDateMessage() - ProcessNewProductionDateMessage ontvangen - Sluit Page", 9, false, false);
@@ -41,16 +49,30 @@ public partial class Merken : ContentPage
     }
     private void btnAdd_Clicked(object sender, EventArgs e)
     {
-
+        // -1 marks a new brand for btnPopUpOK_Clicked.
+        intID = -1;
+        PopUpTitle.Text = "Merk toevoegen";
+        edtMerknaam.Text = string.Empty;
+        edtMerknaam.HasError = false;
+        PopUpMerk.IsOpen = true;
     }
     private void btnEdit_Clicked(object sender, EventArgs e)
     {
-
+        Edit();
     }
 
-    private void btnDelete_Clicked(object sender, EventArgs e)
+    private async void btnDelete_Clicked(object sender, EventArgs e)
     {
-
+        DataRow[] rows = TORDAFENGlobal.tblMerken.Select("MerkID = " + intID);
+        if (rows.Length == 1 && await DisplayAlert("Merk verwijderen?", rows[0]["MerkNaam"] + Environment.NewLine + Environment.NewLine + "Wilt U dit merk verwijderen?", "Ja", "Nee"))
+        {
+            TORDAFENGlobal.tblMerken.Rows.Remove(rows[0]);
+            TORDAFENGlobal.UploadMerken = true;
+            TORDAFENFunctionsHelpers.MerkenDataTable2List();
+            intID = -1;
+            btnEdit.IsEnabled = false;
+            btnDelete.IsEnabled = false;
+        }
     }
     private async void btnOK_Clicked(object sender, EventArgs e)
     {
@@ -63,6 +85,7 @@ public partial class Merken : ContentPage
             await Task.Delay(500);
             bool success;
             success = TORDAFENFunctionsHelpers.Save_Merken();
+            TORDAFENGlobal.UploadMerken = !success;
         }
         // Runs whether or not a save happened.
         await Navigation.PopModalAsync();
@@ -70,17 +93,59 @@ public partial class Merken : ContentPage
     }
     private void Merken_DataGridView_Tap(object? sender, DataGridGestureEventArgs e)
     {
-
+        if (e.Item != null)
+        {
+            intID = (int)Merken_DataGridView.GetCellValue(e.RowHandle, "MerkID");
+            btnEdit.IsEnabled = true;
+            btnDelete.IsEnabled = true;
+        }
     }
 
     private void Merken_DataGridView_DoubleTap(object? sender, DataGridGestureEventArgs e)
     {
+        if (e.Item != null)
+        {
+            intID = (int)Merken_DataGridView.GetCellValue(e.RowHandle, "MerkID");
+            Edit();
+        }
+    }
 
+    private void Edit()
+    {
+        DataRow[] rows = TORDAFENGlobal.tblMerken.Select("MerkID = " + intID);
+        if (intID > -1 && rows.Length == 1)
+        {
+            PopUpTitle.Text = "Merk bewerken";
+            edtMerknaam.Text = rows[0]["MerkNaam"].ToString();
+            edtMerknaam.HasError = false;
+            PopUpMerk.IsOpen = true;
+        }
     }
 
     private void btnPopUpOK_Clicked(object sender, EventArgs e)
     {
-
+        edtMerknaam.HasError = string.IsNullOrWhiteSpace(edtMerknaam.Text);
+        if (edtMerknaam.HasError)
+        {
+            return;
+        }
+        if (intID == -1)
+        {
+            DataRow row = TORDAFENGlobal.tblMerken.NewRow();
+            row["MerkNaam"] = edtMerknaam.Text.Trim();
+            TORDAFENGlobal.tblMerken.Rows.Add(row);
+        }
+        else
+        {
+            DataRow[] rows = TORDAFENGlobal.tblMerken.Select("MerkID = " + intID);
+            if (rows.Length == 1)
+            {
+                rows[0]["MerkNaam"] = edtMerknaam.Text.Trim();
+            }
+        }
+        TORDAFENGlobal.UploadMerken = true;
+        TORDAFENFunctionsHelpers.MerkenDataTable2List();
+        PopUpMerk.IsOpen = false;
     }
 
     private void btnPopUpCancel_Clicked(object sender, EventArgs e)
@@ -89,6 +154,6 @@ public partial class Merken : ContentPage
     }
         private void btnPopUpCancel_Clicked_1(object sender, EventArgs e)
     {
-
+        PopUpMerk.IsOpen = false;
     }
 }

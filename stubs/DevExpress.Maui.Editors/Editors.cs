@@ -66,6 +66,11 @@ namespace DevExpress.Maui.Editors
 
         public event EventHandler? EndIconClicked;
 
+        /// <summary>Focus() gives the editor the focus (MAUI raises this request for a view without a handler).</summary>
+#pragma warning disable CS0618
+        public EditBase() => FocusChangeRequested += (s, e) => { ((IView)this).IsFocused = e.Focus; e.Result = true; };
+#pragma warning restore CS0618
+
         /// <summary>A tap on the end icon: raises EndIconClicked if the icon is set, visible and the editor enabled.</summary>
         public void RaiseEndIconClicked()
         {

@@ -216,6 +216,8 @@ def main(sftp, http, host, port, user, password):
             write(os.path.join(dl, "xsd", f"{MC}_{stem}.xsd"), xsd(table, columns))
             write(os.path.join(dl, "xsd", f"{MC}_{stem}.xml"), xml(table, columns, ROWS[stem]))
     write(os.path.join(dl, "xsd", f"{MC}_werkorder.xsd"), xsd("Werkorders", WERKORDER_COLS))
+    write(os.path.join(dl, "merken.xsd"), xsd(*TABLES["merken"]))  # the current brand list, read by the Merken page
+    write(os.path.join(dl, "merken.xml"), xml(*TABLES["merken"], ROWS["merken"]))
     write(os.path.join(dl, "werkorderkosten.xsd"), xsd(*TABLES["werkorderkosten"]))
     write(os.path.join(dl, "werkorderfoto.xsd"), xsd(*TABLES["werkorderfoto"]))
     write(os.path.join(dl, f"{MC}_{ymd}_WO.xml"), xml("Werkorders", WERKORDER_COLS, werkorders(day)))

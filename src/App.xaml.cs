@@ -97,10 +97,8 @@ public partial class App : Application
 		// thisDay is only used in the log lines below; the new-day test itself uses
 		// TORDAFENGlobal.ProductieDatum.
 		DateTime thisDay = TORDAFENFunctionsHelpers.GetLastProductionDate(false);
-		// Only the day of the year is compared, so a resume on the same calendar day one year
-		// later counts as the same working day, and a resume just after midnight counts as a new
-		// one.
-		if ((TORDAFENGlobal.ProductieDatum.DayOfYear != DateTime.Now.DayOfYear)){
+		// The whole date is compared: a resume just after midnight counts as a new working day.
+		if ((TORDAFENGlobal.ProductieDatum.Date != DateTime.Now.Date)){
 			TORDAFENFunctionsHelpers.WriteLogMessage2File(@"| TORDAFEN.App - OnResume() - Resume op nieuwe werkdag. Vorige werkdag was : " + thisDay.ToString() + " Nieuwe werkdag is : " + DateTime.Now.ToString());
 			
 			DateTime datum = TORDAFENGlobal.ProductieDatum;

@@ -75,13 +75,13 @@ namespace TORDAFEN
 
 
         /// <summary>
-        /// Shares row 3 with the street name and the addition; as an int it can hold no letters,
-        /// which go in KlantHuisnummerToevoeging.
+        /// Shares row 3 with the street name and the addition; as a number it can hold no letters,
+        /// which go in KlantHuisnummerToevoeging. Nullable, so that Required fails when it is empty.
         /// </summary>
         [DataFormDisplayOptions(LabelText = "Huisnummer", GroupName = "Klantgegevens", EditorWidth = "100")]
         [DataFormItemPosition(RowOrder = 3, ItemOrderInRow = 2)]
         [Required(ErrorMessage = "Het huisnummer is verplcht!")]
-        public int KlantHuisnummer
+        public int? KlantHuisnummer
         {
             get; set;
         }

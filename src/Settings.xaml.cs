@@ -74,7 +74,7 @@ public partial class Settings : ContentPage
             ProcessNewProductionDateMessage(m.Value);
         });
 
-        WeakReferenceMessenger.Default.Send(new Messages.PageLoadedMessage("AppAbout"));
+        WeakReferenceMessenger.Default.Send(new Messages.PageLoadedMessage("settings"));
     }
 
     protected override void OnDisappearing()

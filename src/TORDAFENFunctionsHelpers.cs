@@ -70,7 +70,7 @@ static class TORDAFENFunctionsHelpers
         BinaryWriter Writer = null;
         try
         {
-            Writer = new BinaryWriter(System.IO.File.OpenWrite(FileName));
+            Writer = new BinaryWriter(System.IO.File.Create(FileName));
             Writer.Write(Data);
             Writer.Flush();
             Writer.Close();
@@ -310,7 +310,7 @@ static class TORDAFENFunctionsHelpers
                                 WriteLogMessage2File($"TORDAFENFunctionsHelpers - CleanUpTabletFiles() - Het verschil in seconden is : {WO.LastWriteTimeDifference}");
                             }
 
-                            if ((File.Exists(fullfilename)) || (WO.FileSizeIsEqual) || !(WO.LastWriteTimeDifference > 2))
+                            if ((File.Exists(fullfilename)) && (WO.FileSizeIsEqual) && !(WO.LastWriteTimeDifference > 2))
                             {
                                 WriteLogMessage2File($"TORDAFENFunctionsHelpers - CleanUpTabletFiles() - Verwijder lokale File {fullfilename}");
                                 try
@@ -336,7 +336,7 @@ static class TORDAFENFunctionsHelpers
                             MonteurCode = TORDAFENGlobal.MonteurCode
                         };
                         WO.Execute();
-                        if (WO.IsWerkorderFile || WO.ValtVoorSysteemDatum)
+                        if (WO.IsWerkorderFile && WO.ValtVoorSysteemDatum)
                         {
                             if (UploadFile(fullfilename, filenamewithoutpath, TORDAFENGlobal.UploadFolder))
                             {
@@ -1421,7 +1421,7 @@ public static bool Load_Merken(string TableName, bool reload = false)
                 {
                     WriteLogMessage2File($"EVTATROFunctionHelpers - Save_tblWerkorder() - Bestand {workorderfilename} is naar de SFTP-server verzonden...");
                 }
-                if(DeleteXMLAferUpload)
+                if(DeleteXMLAferUpload && result)
                 {
                     if(DeleteFile(fn) == false)
                     {
@@ -1486,7 +1486,7 @@ public static bool Load_Merken(string TableName, bool reload = false)
                 {
                     WriteLogMessage2File($"EVTATROFunctionHelpers - Save_WerkOrderKosten() - Bestand {workorderfilename} is naar de SFTP-server verzonden...");
                 }
-                if (DeleteXMLAferUpload)
+                if (DeleteXMLAferUpload && result)
                 {
                     if (DeleteFile(fn) == false)
                     {
@@ -1561,7 +1561,7 @@ public static bool Load_Merken(string TableName, bool reload = false)
                 {
                     WriteLogMessage2File($"EVTATROFunctionHelpers - Save_WerkorderFotos() - Bestand {workorderfilename} is naar de SFTP-server verzonden...");
                 }
-                if (DeleteXMLAferUpload)
+                if (DeleteXMLAferUpload && result)
                 {
                     if (DeleteFile(fn) == false)
                     {
@@ -2224,7 +2224,7 @@ public static bool Load_Merken(string TableName, bool reload = false)
 
 
             TORDAFENGlobal.ProductieDatum = TORDAFENFunctionsHelpers.GetLastProductionDate();
-            if (TORDAFENGlobal.ProductieDatum.Year == 1800 || System.DateTime.Now.DayOfYear != TORDAFENGlobal.ProductieDatum.DayOfYear) // Eerste keer run of nieuwe werkdag
+            if (TORDAFENGlobal.ProductieDatum.Year == 1800 || System.DateTime.Now.Date != TORDAFENGlobal.ProductieDatum.Date) // Eerste keer run of nieuwe werkdag
             {
                 if (TORDAFENGlobal.ProductieDatum.Year == 1800)
                 {
@@ -2511,7 +2511,7 @@ public static bool Load_Merken(string TableName, bool reload = false)
                 else
                 {
                     WriteLogMessage2File("TORDAFENFunctionsHelpers - Define_DataSet_WO() - Er is een fout opgetreden tijdens het definieren van een de DataTable(s) (" + resultMerken + ")(" + resultMerkType + ")(" + resultBetaalwijze + ")(" + resultVerzendwijze + ")(" + resultwoSoort + ")");
-                    returncode = 0;
+                    returncode = 2;
                     return false;
                 }
             }
@@ -2635,7 +2635,7 @@ public static bool Load_Merken(string TableName, bool reload = false)
                 {
                     using (var fs = new FileStream(localfile, FileMode.OpenOrCreate))
                     {
-                        s.Result.CopyTo(fs);
+                        using (var response = s.Result) response.CopyTo(fs);
                     }
                 }
             }

@@ -10,6 +10,7 @@ public partial class Werkorderlijst : ContentPage
 	public Werkorderlijst()
 	{
         InitializeComponent();
+        PopUpWaiting.IsOpen = true;
 
         // The waiting popup opened before SO_1 is pushed stays open until SO_1 reports it has loaded.
         WeakReferenceMessenger.Default.Register<SO_1_PageLoadedMessage>(this, (r, m) =>
@@ -25,6 +26,7 @@ public partial class Werkorderlijst : ContentPage
         });
 
         TORDAFENFunctionsHelpers.ProcessFiles();
+        PopUpWaiting.IsOpen = false;
 
         // The grid is bound directly to the shared table, so rows deleted or reloaded elsewhere
         // show up here without rebinding.
@@ -181,11 +183,9 @@ public partial class Werkorderlijst : ContentPage
                 TORDAFENGlobal.tblWerkorders.AcceptChanges();
                 TORDAFENGlobal.recordID = -1;
 
-                if (TORDAFENGlobal.tblWerkorders.Rows.Count == 0)
-                {
-                    btnDelete.IsEnabled = false;
-                    btnEdit.IsEnabled = false;
-                }
+                // No order is selected any more.
+                btnDelete.IsEnabled = false;
+                btnEdit.IsEnabled = false;
 
 
             }

@@ -34,7 +34,7 @@ namespace TORDAFEN.Class
 
         public bool IsConnected
         {
-            get { return _SftpClient.IsConnected; }
+            get { return _SftpClient != null && _SftpClient.IsConnected; }
         }
 
         public static string _UserNaam = string.Empty;
@@ -76,6 +76,7 @@ namespace TORDAFEN.Class
         {
             try
             {
+                _SftpClient?.Dispose();
                 _SftpClient = new SftpClient(ServerNaam, _Port, UserNaam, _Wachtwoord);
                 _SftpClient.ConnectionInfo.Timeout = TimeSpan.FromSeconds(TORDAFEN.Class.TORDAFENGlobal.Timeout);
                 _SftpClient.Connect();
@@ -279,8 +280,7 @@ namespace TORDAFEN.Class
                             _SftpClient.DownloadFile(remoteFileName, fileStream);
                             var elapsedTime = Stopwatch.GetElapsedTime(startingTimestamp);
 
-                            FileInfo fi = new FileInfo(localPath);
-                            long totalBytes = fi.Length;
+                            long totalBytes = fileStream.Length;
 
                             TORDAFENFunctionsHelpers.WriteLogMessage2File("TORDAFEN.Class.FTP - DownloadFile() -  File " + localPath + " gedownload. " + totalBytes.ToString() + " bytes in " + ((long)elapsedTime.TotalMilliseconds).ToString() + " milliseconden", 9, false, false);
                             success = true;
@@ -319,7 +319,7 @@ namespace TORDAFEN.Class
 
                 using (SftpClient _SftpClient = new SftpClient(ServerNaam, _Port, UserNaam, _Wachtwoord))
                 {
-                    string remotefilename = _RemoteFolder + "/" + localfilename;
+                    string remotefilename = _RemoteFolder + "/" + remotefileName;
                     string localfilenamepath = System.IO.Path.Combine(localpath, localfilename);
 
                     _SftpClient.ConnectionInfo.Timeout = TimeSpan.FromSeconds(TORDAFEN.Class.TORDAFENGlobal.Timeout);
@@ -579,7 +579,7 @@ namespace TORDAFEN.Class
             }
         }
 
-        public async void SaveDataIntoLocalFolder(string url, string fileName)
+        public async Task SaveDataIntoLocalFolder(string url, string fileName)
         {
             using (var client = new HttpClient())
             {
@@ -589,7 +589,7 @@ namespace TORDAFEN.Class
                     var stream = await response.Content.ReadAsStreamAsync();
                     var fileInfo = new FileInfo(fileName);
 
-                    using (var fileStream = fileInfo.OpenWrite())
+                    using (var fileStream = fileInfo.Create())
                     {
                         await stream.CopyToAsync(fileStream);
                     }

@@ -720,9 +720,8 @@ namespace TORDAFEN.Class
                 //initialize the list if it is null  
                 _textlinelist = new List<TextLine>();
                 FillLineList();
-                // Taken after loading, so a read failure that set the count to -1 is overwritten
-                // with the number of lines read so far.
-                _textlinecount = _textlinelist.Count;
+                // Taken after loading; a read failure keeps the count at -1.
+                if (_textlinecount != -1) _textlinecount = _textlinelist.Count;
             }
         }
 
@@ -766,8 +765,7 @@ namespace TORDAFEN.Class
                 }
                 catch (Exception ex)
                 {
-                    // -1 signals a read error, but the constructor replaces it with the line
-                    // count.
+                    // -1 signals a read error.
                     _textlinecount = -1;
                 }
             }        

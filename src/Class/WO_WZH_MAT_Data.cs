@@ -30,9 +30,8 @@ namespace TORDAFEN.Class
                 // Zet primary key
                 tblWO_WZH_MAT.PrimaryKey = new DataColumn[] { tblWO_WZH_MAT.Columns[0]! };
 
-                // The table is brand new here, so Rows.Count is 0 and this block never runs; the
-                // three seed rows are not added as the code stands.
-                if (tblWO_WZH_MAT.Rows.Count == 10)
+                // The table is brand new here, so it gets the three seed rows.
+                if (tblWO_WZH_MAT.Rows.Count == 0)
                 {
                     // Values map by column order: ID, WOID, Omschrijving; the remaining decimal
                     // columns take their DBNull default.

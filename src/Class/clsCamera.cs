@@ -14,7 +14,7 @@ namespace TORDAFEN.Class
                     using Stream stream = await photo.OpenReadAsync();
                     string localPath = Path.Combine(FileSystem.AppDataDirectory, photo.FileName);
 
-                    using FileStream fileStream = File.OpenWrite(localPath);
+                    using FileStream fileStream = File.Create(localPath);
                     await stream.CopyToAsync(fileStream);
 
                     Console.WriteLine($"Photo saved to: {localPath}");

@@ -9,10 +9,10 @@ namespace TORDAFEN.Class
 {
     public class clsWerkorderFile
     {
-        private static string _FileName = string.Empty;
-        private static ISftpFile _SFTPFile;
+        private string _FileName = string.Empty;
+        private ISftpFile _SFTPFile;
 
-        private static string _MonteurCode = string.Empty;
+        private string _MonteurCode = string.Empty;
 
         private DateTime _WerkorderDatum;
         private bool _ValtVoorSysteemDatum = false;
@@ -113,17 +113,17 @@ namespace TORDAFEN.Class
                 if (TORDAFENFunctionsHelpers.IsNumeric(lijst.ElementAt(1)))
                 {
                     FileInfo localfile = new FileInfo(Path.Combine(Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory, _FileName));
-                    _LocalFileSize = localfile.Length;
+                    _LocalFileSize = localfile.Exists ? localfile.Length : -1;
 
                     if (_SFTPFile != null)
                     {
                         _SFTPFileSize = _SFTPFile.Length;
-                        _FileSizeDifferenceInBytes = _SFTPFile.Length - localfile.Length;
+                        _FileSizeDifferenceInBytes = _SFTPFile.Length - _LocalFileSize;
                         _LastWriteTimeIsEqual = _SFTPFile.LastWriteTime == localfile.LastWriteTime;
-                        _FileSizeIsEqual = _SFTPFile.Length == localfile.Length;
+                        _FileSizeIsEqual = _SFTPFile.Length == _LocalFileSize;
 
                         TimeSpan ts = _SFTPFile.LastWriteTime - localfile.LastWriteTime;
-                        _LastWriteTimeDifference = ts.Seconds;
+                        _LastWriteTimeDifference = (long)ts.TotalSeconds;
                         _SFTPFileLastWriteTime = _SFTPFile.LastWriteTime;
                     }
 
@@ -131,6 +131,7 @@ namespace TORDAFEN.Class
                     _LocalFileLastWriteTime = localfile.LastWriteTime;
                 }
 
+                _IsWerkorderFile = true;
                 return true;
             }
             else

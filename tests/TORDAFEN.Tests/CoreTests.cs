@@ -72,4 +72,74 @@ public class CoreTests
         Assert.Contains("Ketel gereinigd", File.ReadAllText(Path.Combine(Backoffice.AppData, name)));
         Assert.Contains("Ketel gereinigd", File.ReadAllText(Path.Combine(Backoffice.Sftp, "Upload", name)));
     }
+
+    [Fact]
+    public void InitDag_stops_when_a_reference_list_cannot_be_defined()
+    {
+        Backoffice.ReadConfiguration();
+        File.Delete(Path.Combine(Backoffice.Sftp, "Download/xsd/MC01_wosoort.xsd"));
+
+        Assert.False(TORDAFENFunctionsHelpers.InitDag());
+        Assert.Null(TORDAFENGlobal.dsWO);
+        Assert.False(File.Exists(Path.Combine(Backoffice.AppData, $"MC01_{Backoffice.Today}_WO.xml")));
+    }
+
+    [Fact]
+    public void A_new_day_sends_the_last_days_files_and_keeps_them_when_sending_fails()
+    {
+        var gisteren = DateTime.Today.AddDays(-1).ToString("yyyyMMdd");
+        string[] names = { $"MC01_{gisteren}_WO.xml", $"MC01_{gisteren}_WO_Kosten.xml", $"MC01_{gisteren}_WO_Fotos.xml" };
+        foreach (var fails in new[] { true, false })
+        {
+            Backoffice.Reset();
+            Backoffice.ReadConfiguration();
+            foreach (var name in names) File.WriteAllText(Path.Combine(Backoffice.AppData, name), "<NewDataSet />");
+            if (fails) TORDAFENGlobal.UploadFolder = "/SFTP/Nergens";
+
+            Assert.True(TORDAFENFunctionsHelpers.InitDag());
+
+            Assert.Equal(4, TORDAFENGlobal.tblWerkorders.Rows.Count);
+            foreach (var name in names)
+            {
+                Assert.Equal(fails, File.Exists(Path.Combine(Backoffice.AppData, name)));
+                Assert.Equal(!fails, File.Exists(Path.Combine(Backoffice.Sftp, "Upload", name)));
+            }
+        }
+    }
+
+    [Fact]
+    public void Cleanup_sends_earlier_days_orders_and_keeps_todays_and_changed_ones()
+    {
+        Backoffice.ReadConfiguration();
+        string Local(string name) => Path.Combine(Backoffice.AppData, name);
+        string Upload(string name) => Path.Combine(Backoffice.Sftp, "Upload", name);
+        var gisteren = DateTime.Today.AddDays(-1).ToString("yyyyMMdd");
+        var eerder = DateTime.Today.AddDays(-2).ToString("yyyyMMdd");
+        // Not on the server: the earlier day's file is sent and removed, today's stays.
+        File.WriteAllText(Local($"MC01_{gisteren}_WO.xml"), "<NewDataSet />");
+        File.WriteAllText(Local($"MC01_{Backoffice.Today}_WO_Fotos.xml"), "<NewDataSet />");
+        // On the server: an unchanged copy is removed; one that differs in size, or that the office
+        // wrote a minute after the tablet's copy, stays.
+        var time = DateTime.Today.AddHours(7);
+        void OnBoth(string name, string local, string server, int serverLater)
+        {
+            File.WriteAllText(Local(name), local);
+            File.WriteAllText(Path.Combine(Backoffice.Sftp, "Download", name), server);
+            File.SetLastWriteTime(Local(name), time);
+            File.SetLastWriteTime(Path.Combine(Backoffice.Sftp, "Download", name), time.AddSeconds(serverLater));
+        }
+        OnBoth($"MC01_{eerder}_WO.xml", "<NewDataSet />", "<NewDataSet />", 0);
+        OnBoth($"MC01_{eerder}_WO_Kosten.xml", "<NewDataSet><Kosten /></NewDataSet>", "<NewDataSet />", 0);
+        OnBoth($"MC01_{eerder}_WO_Fotos.xml", "<NewDataSet />", "<NewDataSet />", 61);
+
+        TORDAFENFunctionsHelpers.CleanUpTabletFiles();
+
+        Assert.False(File.Exists(Local($"MC01_{gisteren}_WO.xml")));
+        Assert.True(File.Exists(Upload($"MC01_{gisteren}_WO.xml")));
+        Assert.True(File.Exists(Local($"MC01_{Backoffice.Today}_WO_Fotos.xml")));
+        Assert.False(File.Exists(Upload($"MC01_{Backoffice.Today}_WO_Fotos.xml")));
+        Assert.False(File.Exists(Local($"MC01_{eerder}_WO.xml")));
+        Assert.True(File.Exists(Local($"MC01_{eerder}_WO_Kosten.xml")));
+        Assert.True(File.Exists(Local($"MC01_{eerder}_WO_Fotos.xml")));
+    }
 }

@@ -104,10 +104,16 @@ public partial class Artikelen : ContentPage
 
             var success = TORDAFENFunctionsHelpers.Save_Artikelen();
             TORDAFENGlobal.UploadArtikelen = !success;
+            PopUpWaiting.IsOpen = false;
+            if (!success)
+            {
+                // The screen stays open, so OK can be tried again.
+                await DisplayAlert("Fout", "De prijslijst is niet verzonden." + Environment.NewLine + "Probeert U het later nog eens...", "OK");
+                return;
+            }
         }
 
-        // The screen closes whether or not uploading is enabled, so with UploadArtikelen off the
-        // edits stay only in the in-memory table.
+        // The screen closes after a successful save, or when there was nothing to save.
         await Navigation.PopModalAsync();
     }
 

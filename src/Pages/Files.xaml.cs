@@ -31,12 +31,12 @@ public partial class Files : ContentPage
         }
 
         // Closes this modal page when a new production date arrives; the registration is tied to
-        // this instance through the weak messenger.
+        // this instance through the weak messenger and ends when the page closes.
         WeakReferenceMessenger.Default.Register<TORDAFEN.Messages.NewProductionDateMessage>(this, (r, m) =>
         {
             ProcessNewProductionDateMessage(m.Value);
         });
-        WeakReferenceMessenger.Default.Send(new TORDAFEN.Messages.PageLoadedMessage("AppAbout"));
+        WeakReferenceMessenger.Default.Send(new TORDAFEN.Messages.PageLoadedMessage("Files"));
     }
 
     protected override void OnAppearing()
@@ -46,6 +46,7 @@ public partial class Files : ContentPage
 
     protected override void OnDisappearing()
     {
+        WeakReferenceMessenger.Default.Unregister<TORDAFEN.Messages.NewProductionDateMessage>(this);
         WeakReferenceMessenger.Default.Send(new TORDAFEN.Messages.PageClosedMessage("Files"));
         base.OnDisappearing();                 
     }
@@ -66,8 +67,9 @@ public partial class Files : ContentPage
     private void btnDelete_Clicked(object sender, EventArgs e)
     {        
         Console.WriteLine(Files_DataGridView.SelectedRowHandle);
-        // Reads the grid's selected row, not the tapped one; with no selection the cast of the
-        // cell value may throw.
+        // Reads the grid's selected row, not the tapped one; with no selection (after a double
+        // tap) there is nothing to delete.
+        if (Files_DataGridView.SelectedRowHandle < 0) return;
         intID = (int) Files_DataGridView.GetCellValue(Files_DataGridView.SelectedRowHandle, "fileID");        
         filename = (string) Files_DataGridView.GetCellValue(Files_DataGridView.SelectedRowHandle, "fileName");
         questionid = 2;
@@ -223,11 +225,12 @@ public partial class Files : ContentPage
                 DataTable dt = (DataTable)Files_DataGridView.ItemsSource;
 
                 // Each row is uploaded in turn; a failed upload shows an alert and the loop
-                // continues with the next file.
+                // continues with the next file. The tapped file (filename) stays as it was.
+                int sent = 0;
                 foreach (DataRow dr in dt.Rows)
                 {
-                    filename = Path.Combine(FileSystem.Current.AppDataDirectory, dr["fileName"].ToString());
-                    if (File.Exists(filename))
+                    string fullfilename = Path.Combine(FileSystem.Current.AppDataDirectory, dr["fileName"].ToString());
+                    if (File.Exists(fullfilename))
                     {
                         Boolean success = TORDAFENFunctionsHelpers.UploadFile(dr["fileName"].ToString());
                         if(!success)
@@ -236,14 +239,14 @@ public partial class Files : ContentPage
 
                             await DisplayAlert("Fout", ("Het bestand " + dr["fileName"].ToString() + " is niet verzonden." + Environment.NewLine + "Probeert U het later nog eens..."), "OK");
                         }
+                        else sent++;
                     }
                 }
 
-                // The count is every row in the table, including files that were missing or failed
-                // to upload, not only the ones sent.
-                TORDAFENFunctionsHelpers.WriteLogMessage2File($"TORDAFEN.Pages.Files - {dt.Rows.Count}-bestanden opnieuw naar de SFTP-Server verzonden.", 9, false, false, 257);
+                // The count is the files that were sent.
+                TORDAFENFunctionsHelpers.WriteLogMessage2File($"TORDAFEN.Pages.Files - {sent}-bestanden opnieuw naar de SFTP-Server verzonden.", 9, false, false, 257);
 
-                await DisplayAlert("Info", $"{dt.Rows.Count}-bestanden opnieuw naar de SFTP-Server verzonden.", "OK");        
+                await DisplayAlert("Info", $"{sent}-bestanden opnieuw naar de SFTP-Server verzonden.", "OK");        
             }
             catch (Exception ex)
             {

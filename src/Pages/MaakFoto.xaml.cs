@@ -121,13 +121,13 @@ public partial class MaakFoto : ContentPage
     {
         try
         {
-            // The picture arrives later through MediaCaptured; this call only starts the capture.
+            // The picture arrives later through MediaCaptured, which enables saving; this call
+            // only starts the capture.
             await this.GA_CameraView.CaptureImage(CancellationToken.None);
 
             PlaySound("camera_shutter_click.wav");
 
             this.btnClear.IsEnabled = true;
-            this.btnSavePhoto.IsEnabled = true;
             this.btnMaakFoto.IsVisible = false;
             this.btnSavePhoto.IsVisible = true;
 
@@ -141,43 +141,41 @@ public partial class MaakFoto : ContentPage
 
 
     /// <summary>
-    /// Updates the page only when raised off the UI thread; if the event arrives on the UI thread,
-    /// nothing is shown or stored. The UI work is marshalled because the view, image and buttons
-    /// must be touched on the dispatcher.
+    /// Updates the page on the dispatcher, whichever thread raises the event, because the view,
+    /// image and buttons must be touched there.
     /// </summary>
     private void GA_CameraView_MediaCaptured(object sender, CommunityToolkit.Maui.Views.MediaCapturedEventArgs e)
     {
-        if (Dispatcher.IsDispatchRequired)
+        Dispatcher.DispatchAsync(async () =>
         {
-            Dispatcher.DispatchAsync(async () =>
+            try
             {
-                try
-                {
-                    fotoimage.IsVisible = true;
-                    GA_CameraView.IsVisible = false;
+                fotoimage.IsVisible = true;
+                GA_CameraView.IsVisible = false;
 
-                    blnPictureTaken = true;
+                blnPictureTaken = true;
 
-                    using var memstream = new System.IO.MemoryStream();
+                using var memstream = new System.IO.MemoryStream();
 
-                    await e.Media.CopyToAsync(memstream);
+                await e.Media.CopyToAsync(memstream);
 
-                    // The shared byte array is what btnSavePhoto_Clicked writes to the photo
-                    // table, so it must hold the full capture before the preview is built.
-                    TORDAFENGlobal.imageBytes = memstream.ToArray();                     
+                // The shared byte array is what btnSavePhoto_Clicked writes to the photo
+                // table, so it must hold the full capture before the preview is built.
+                TORDAFENGlobal.imageBytes = memstream.ToArray();                     
+                // Saving is possible once the picture is there.
+                this.btnSavePhoto.IsEnabled = true;
 
-                    memstream.Position = 0;
+                memstream.Position = 0;
 
-                    // The factory makes a fresh copy each time it runs, because the image may read
-                    // the stream more than once and a reused stream would already be at its end.
-                    fotoimage.Source = ImageSource.FromStream(() => new MemoryStream(memstream.ToArray()));
-                }
-                catch (Exception)
-                {
-                    
-                }
-            });
-        }
+                // The factory makes a fresh copy each time it runs, because the image may read
+                // the stream more than once and a reused stream would already be at its end.
+                fotoimage.Source = ImageSource.FromStream(() => new MemoryStream(memstream.ToArray()));
+            }
+            catch (Exception ex)
+            {
+                TORDAFENFunctionsHelpers.WriteLogMessage2File("TORDAFEN.Pages.MaakFoto - GA_CameraView_MediaCaptured() - FOUT : " + ex.ToString(), 9, true);
+            }
+        });
     }
 
     private async void btnWisselCamera_Clicked(object sender, EventArgs e)

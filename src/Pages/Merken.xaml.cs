@@ -26,7 +26,8 @@ public partial class Merken : ContentPage
         }
         Merken_DataGridView.ItemsSource = TORDAFENGlobal.tblMerken;
 
-        // The weak messenger does not keep this page alive; any new production date closes it.
+        // The weak messenger does not keep this page alive; any new production date closes it
+        // while it is open (OnDisappearing unregisters it).
         WeakReferenceMessenger.Default.Register<NewProductionDateMessage>(this, (r, m) => {
             ProcessNewProductionDateMessage(m.Value);
         });
@@ -39,6 +40,7 @@ public partial class Merken : ContentPage
     }
     protected override void OnDisappearing()
     {
+        WeakReferenceMessenger.Default.Unregister<NewProductionDateMessage>(this);
         WeakReferenceMessenger.Default.Send(new PageClosedMessage("Merken"));
         base.OnDisappearing();
     }
@@ -86,8 +88,15 @@ public partial class Merken : ContentPage
             bool success;
             success = TORDAFENFunctionsHelpers.Save_Merken();
             TORDAFENGlobal.UploadMerken = !success;
+            PopUpWaiting.IsOpen = false;
+            if (!success)
+            {
+                // The screen stays open, so OK can be tried again.
+                await DisplayAlert("Fout", "De merken zijn niet verzonden." + Environment.NewLine + "Probeert U het later nog eens...", "OK");
+                return;
+            }
         }
-        // Runs whether or not a save happened.
+        // Runs after a successful save, or when there was nothing to save.
         await Navigation.PopModalAsync();
 
     }

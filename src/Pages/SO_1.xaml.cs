@@ -179,12 +179,13 @@ public partial class SO_1 : ContentPage
 
     private async void btnHandtekening_Clicked(object sender, EventArgs e)
     {
-        // Unlike the other sections, no guard is checked here, so repeated taps can open the
-        // signature page more than once.
-        TORDAFENGlobal.SO_Current_Page = TORDAFENGlobal.Enum_FormFlagPosition.Handtekening;
-        TORDAFENGlobal.SO_8PageLoaded = true;
+        if (!TORDAFENGlobal.SO_8PageLoaded)
+        {
+            TORDAFENGlobal.SO_Current_Page = TORDAFENGlobal.Enum_FormFlagPosition.Handtekening;
+            TORDAFENGlobal.SO_8PageLoaded = true;
 
-        await Navigation.PushModalAsync(new SO_8_HandtekeningKlant());
+            await Navigation.PushModalAsync(new SO_8_HandtekeningKlant());
+        }
     }
     
     private async void btnOK_Clicked(object sender, EventArgs e)

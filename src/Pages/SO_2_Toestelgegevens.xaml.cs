@@ -234,6 +234,7 @@ public partial class SOToestelgegevens : ContentPage
         {
             if (mrkID.SelectedValue is null)        // leeg
             {
+                _MerkID = -1;
                 _TypeID = -1;
                 TypeID.IsEnabled = false;
                 TypeID.SelectedValue = _TypeID;

@@ -95,8 +95,7 @@ namespace TORDAFEN.Pages {
                 ClearIconVisibility = IconVisibility.Never,
                 IsUpDownIconVisible = true
             };
-            this.Gemeten_CO_PPM_Bij_Vollast.SetValue(NumericEdit.MinValueProperty, -5m);
-            this.Gemeten_CO_PPM_Bij_Vollast.SetValue(NumericEdit.MaxValueProperty, 5m);
+            this.Gemeten_CO_PPM_Bij_Vollast.SetValue(NumericEdit.MinValueProperty, 0m);
             this.Gemeten_CO_PPM_Bij_Vollast.SetValue(NumericEdit.StepValueProperty, 1m);
             measurementGrid.Add(this.Gemeten_CO_PPM_Bij_Vollast, 1, 1);
             this.Gemeten_CO_PPM_Bij_Vollast_Veilig = CreateChoiceEdit(comboBoxEditStyle);

@@ -353,6 +353,10 @@ public partial class SOMaterialenEnWerkzaamheden : ContentPage
 
     private void btnClosePrijslijstPopUp_Clicked(object sender, EventArgs e)
     {
+        // As for manual lines, an empty or zero quantity is refused.
+        edtPrijslijstAantal.HasError = (edtPrijslijstAantal.Value == null) || (edtPrijslijstAantal.Value == 0.0m);
+        if (edtPrijslijstAantal.HasError) return;
+
         DataRow row = TORDAFENGlobal.tblWerkorderKosten.NewRow();
 
         row["WOID"] = TORDAFENGlobal.recordID;

@@ -131,6 +131,15 @@ public class SideScreenTests
         await TabletApp.Act(() => TabletApp.Get<NumericEdit>(page, "edtStukprijs").Value = 26.50m);
         await Tap(page, "btnPopUpOK");
         Assert.False(TabletApp.Get<DXPopup>(page, "PopUpArtikel").IsOpen);
+        // A failed upload is said and keeps the list open; OK tries again.
+        var uploadFolder = TORDAFENGlobal.UploadFolder;
+        TORDAFENGlobal.UploadFolder = "/SFTP/Nergens";
+        TabletApp.Answers.Enqueue("OK");
+        await Tap(page, "btnOK");
+        await TabletApp.Until(() => TabletApp.Alerts.Any(a => a.StartsWith("Fout: De prijslijst is niet verzonden.")));
+        Assert.Same(page, TabletApp.Top);
+        Assert.False(TabletApp.Get<DXPopup>(page, "PopUpWaiting").IsOpen);
+        TORDAFENGlobal.UploadFolder = uploadFolder;
         await Tap(page, "btnOK");
 
         await TabletApp.Until(() => TabletApp.Top == main);
@@ -216,6 +225,16 @@ public class SideScreenTests
         await Tap(page, "btnResendAll");
         await Tap(page, "btnYes");
         await TabletApp.Until(() => TabletApp.Alerts.Contains($"Info: {rows}-bestanden opnieuw naar de SFTP-Server verzonden."));
+        // The tapped file is still the one sent again.
+        File.Delete(Path.Combine(Upload, WoFile));
+        await Tap(page, "btnResend");
+        await Tap(page, "btnYes");
+        await TabletApp.Until(() => File.Exists(Path.Combine(Upload, WoFile)));
+        // A double tap clears the selection: Delete then has nothing to delete.
+        await TabletApp.Act(() => grid.SendDoubleTap(0));
+        await Tap(page, "btnNo");
+        await Tap(page, "btnDelete");
+        Assert.False(TabletApp.Get<DXPopup>(page, "PopUpQuestion").IsOpen);
 
         await TabletApp.Act(() => grid.SendTap(Row(grid, "fileName", WoFile)));
         await Tap(page, "btnDelete");

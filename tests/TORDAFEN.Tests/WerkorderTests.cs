@@ -44,6 +44,7 @@ public class WerkorderTests
         TabletApp.Answers.Enqueue("Ja");
         await TabletApp.Act(() => TabletApp.Get<DXButton>(list, "btnDelete").SendClicked());
         Assert.Equal(3, await Read(() => grid.VisibleRowCount));
+        Assert.False(TabletApp.Get<DXButton>(list, "btnEdit").IsEnabled);
 
         Assert.False(TabletApp.Get<DXPopup>(list, "PopUpWaiting").IsOpen);
         var upload = Path.Combine(Backoffice.Sftp, "Upload", $"MC01_{Backoffice.Today}_WO.xml");
@@ -186,6 +187,16 @@ public class WerkorderTests
         Assert.True(datum.HasError);
         Assert.Same(toestel, TabletApp.Top);
 
+        // The brand cleared and chosen again offers its types again.
+        var merk = TabletApp.Get<ComboBoxEdit>(toestel, "mrkID");
+        var type = TabletApp.Get<ComboBoxEdit>(toestel, "TypeID");
+        var gekozen = merk.SelectedValue;
+        await TabletApp.Act(() => merk.SelectedValue = null);
+        Assert.False(type.IsEnabled);
+        await TabletApp.Act(() => merk.SelectedValue = gekozen);
+        Assert.True(type.IsEnabled);
+        await TabletApp.Act(() => type.SelectedIndex = 0);
+
         datum.Date = new DateTime(2019, 1, 15);
         await Ok();
         await TabletApp.Until(() => TabletApp.Top is SO_1);
@@ -211,7 +222,12 @@ public class WerkorderTests
         foreach (var name in new[] { "LuchtToeAfvoerOpeningenAanwezig", "OpstellingsruimteConformVoorschrift", "ToestelMontageConformVoorschrift", "RookAfv_LuchtToev_GecontroleerdEnOK" })
             TabletApp.Get<ComboBoxEdit>(ruimte, name).SelectedIndex = 0;
         TabletApp.Get<ComboBoxEdit>(ruimte, "UitmondingVerdunningsfactorGecontroleerd").SelectedIndex = 2;
-        TabletApp.Get<NumericEdit>(ruimte, "Gemeten_CO_PPM_Bij_Vollast").Value = 5;
+        var co = TabletApp.Get<NumericEdit>(ruimte, "Gemeten_CO_PPM_Bij_Vollast");
+        co.Value = -3;
+        Assert.Equal(0m, co.Value);
+        co.Value = 12;
+        Assert.Equal(12m, co.Value);
+        co.Value = 5;
         veilig.SelectedIndex = 0;
         await Ok();
         Assert.Equal("PPM CO is te hoog!", veilig.ErrorText);
